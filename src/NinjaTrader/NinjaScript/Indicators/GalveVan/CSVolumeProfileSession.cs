@@ -1174,7 +1174,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        font.Bold ? SharpDX.DirectWrite.FontWeight.Bold : SharpDX.DirectWrite.FontWeight.Normal,
 		        font.Italic ? SharpDX.DirectWrite.FontStyle.Italic : SharpDX.DirectWrite.FontStyle.Normal,
 		        (float)font.Size);
-		    SharpDX.Direct2D1.Brush textBrush = textColor.ToDxBrush(RenderTarget);
+		    SharpDX.Direct2D1.Brush textBrush = textColor.ToDxBrush2(RenderTarget);
 		
 		    // Place the label just above the line, slightly to the right of the given point
 		    float textY = y - textFormat.FontSize - 2f;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using System.Windows;
 using NinjaTrader.Cbi;
-using NinjaTrader.Core.FloatingPoint;
 using NinjaTrader.Data;
 using NinjaTrader.Gui;
 using NinjaTrader.Gui.Chart;
