@@ -737,12 +737,12 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        lock (sessionVolumeProfiles[i])
 		        {
 		            // Initialize min/max Value Area prices
-		            double minValueAreaPrice = double.NaN;
-		            double maxValueAreaPrice = double.NaN;
+		            double minValueAreaPrice = double.NegativeInfinity;
+		            double maxValueAreaPrice = double.NegativeInfinity;
 		
-		            // With the value area off, both bounds stay NaN. Every comparison with NaN is
-		            // false, so no row is split and only the value-area segment test decides what
-		            // is filled.
+		            // With the value area off, both bounds stay at negative infinity: no row meets the
+		            // value-area segment or the part below, and the part above spans each whole row,
+		            // so every row is filled once with the profile brush alone.
 		            if (EnableValueArea)
 					{
 				        minValueAreaPrice = valLevels[i];
