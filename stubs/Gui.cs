@@ -12,44 +12,42 @@ namespace NinjaTrader.Gui.Chart
 
 	public class ChartControl
 	{
+		// Pixels a bar's slot takes; bar 0 stands at the left edge.
+		private readonly float barWidth;
+
 		public ChartControl(float barWidth)
 		{
-			BarWidth = barWidth;
+			this.barWidth = barWidth;
 		}
-
-		/// <summary>
-		/// Pixels a bar's slot takes; bar 0 stands at the left edge.
-		/// </summary>
-		public float BarWidth { get; private set; }
 
 		/// <summary>
 		/// The x of the middle of the bar's slot.
 		/// </summary>
 		public float GetXByBarIndex(ChartBars chartBars, int barIndex)
 		{
-			return (barIndex + 0.5f) * BarWidth;
+			return (barIndex + 0.5f) * barWidth;
 		}
 	}
 
 	public class ChartScale
 	{
+		private readonly double minValue;
+		private readonly double maxValue;
+		private readonly float height;
+
 		public ChartScale(double minValue, double maxValue, float height)
 		{
-			MinValue = minValue;
-			MaxValue = maxValue;
-			Height = height;
+			this.minValue = minValue;
+			this.maxValue = maxValue;
+			this.height = height;
 		}
 
-		public double MinValue { get; private set; }
-		public double MaxValue { get; private set; }
-		public float Height { get; private set; }
-
 		/// <summary>
-		/// MaxValue stands at the top (y 0) and MinValue at the bottom (y Height).
+		/// maxValue stands at the top (y 0) and minValue at the bottom (y height).
 		/// </summary>
 		public float GetYByValue(double value)
 		{
-			return (float)((MaxValue - value) / (MaxValue - MinValue) * Height);
+			return (float)((maxValue - value) / (maxValue - minValue) * height);
 		}
 	}
 }
