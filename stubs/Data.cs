@@ -81,6 +81,15 @@ namespace NinjaTrader.Cbi
 	{
 		public double TickSize { get; set; }
 		public TradingHours TradingHours { get; set; }
+
+		/// <summary>
+		/// The nearest tick price, worked out in decimal so that it is the same double as the
+		/// price written out. Example: 1.1 + 0.1 with a tick size of 0.1 gives 1.2.
+		/// </summary>
+		public double RoundToTickSize(double price)
+		{
+			return (double)(Math.Round((decimal)price / (decimal)TickSize) * (decimal)TickSize);
+		}
 	}
 
 	public class Instrument

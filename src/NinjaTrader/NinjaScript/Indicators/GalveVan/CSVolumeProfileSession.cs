@@ -159,6 +159,9 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 			    sessionStartBarIndices = new List<int>();
 			    sessionLastBarIndices = new List<int>();
 			    priceTickSize = TickSize;
+			    // UseInstrumentSettings chosen before Bars existed is mapped here.
+			    if (tradingHours == null)
+			        tradingHours = Instrument.MasterInstrument.TradingHours;
 			    tradingHoursTimeZone = tradingHours.TimeZoneInfo;
 				chartTimeZone = Globals.GeneralOptions.TimeZoneInfo;
 				
@@ -211,8 +214,8 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		    DateTime sessionStartTimeInTradingHoursTimeZone = ConvertToDateTime(tradingHours.Sessions[0].BeginTime);
 		    DateTime sessionEndTimeInTradingHoursTimeZone = ConvertToDateTime(tradingHours.Sessions[0].EndTime);
 		
-		    // Converting on the placeholder date 0001-01-01 uses that date's offset rules, so
-		    // daylight-saving shifts on the actual bar date are not reflected.
+		    // Converting on the bar's own date applies that date's offset rules, so daylight-saving
+		    // shifts between the two time zones are reflected.
 		    DateTime sessionStartTimeInChartTimeZone = TimeZoneInfo.ConvertTime(sessionStartTimeInTradingHoursTimeZone, tradingHoursTimeZone, chartTimeZone);
 		    DateTime sessionEndTimeInChartTimeZone = TimeZoneInfo.ConvertTime(sessionEndTimeInTradingHoursTimeZone, tradingHoursTimeZone, chartTimeZone);
 		    
@@ -249,10 +252,10 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		            {
 		                HandleSessionStartAndVolumeProcessing();
 		                
-		                // A bar stamped exactly at the boundary is added to the session, then the
-		                // session is closed. The next bar at or after the start time then opens a
-		                // new profile.
-		                if(Time[0].TimeOfDay == sessionEndTime && sessionHasStarted)
+		                // The first bar to reach the boundary, stamped exactly at it or past it, is
+		                // added to the session, then the session is closed. The next bar at or after
+		                // the start time then opens a new profile.
+		                if(ReachesSessionBoundary(0) && sessionHasStarted)
 		                {
 		                    sessionHasStarted = false;
 		                }
@@ -289,7 +292,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        if (DisplayNakedVPOC && currentSessionIndex >= 0)
 		        {
 		            double vpocPrice = vpocLevels[currentSessionIndex];
-		            nakedVPOCs.Add(new NakedLevel
+		            lock (nakedVPOCs) nakedVPOCs.Add(new NakedLevel
 		            {
 		                Price = vpocPrice,
 		                StartBarIndex = CurrentBar,
@@ -304,7 +307,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		            double vahPrice = vahLevels[currentSessionIndex];
 		            double valPrice = valLevels[currentSessionIndex];
 		            
-		            nakedVAHLevels.Add(new NakedLevel
+		            lock (nakedVAHLevels) nakedVAHLevels.Add(new NakedLevel
 		            {
 		                Price = vahPrice,
 		                StartBarIndex = CurrentBar,
@@ -313,7 +316,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		                EndBarIndex = -1
 		            });
 		            
-		            nakedVALLevels.Add(new NakedLevel
+		            lock (nakedVALLevels) nakedVALLevels.Add(new NakedLevel
 		            {
 		                Price = valPrice,
 		                StartBarIndex = CurrentBar,
@@ -451,6 +454,12 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        isCurrentTimeWithinSession = (Time[0].TimeOfDay >= sessionStartTime && Time[0].TimeOfDay <= TimeSpan.FromHours(23.9999)) ||
 		                                    (Time[0].TimeOfDay >= TimeSpan.Zero && Time[0].TimeOfDay < sessionEndTime);
 		    }
+		    else if (sessionStartTime == sessionEndTime) // 24-hour session
+		    {
+		        // As in OnBarUpdate, the bar that reached the boundary stays in its session. The
+		        // first tick of the next bar ends it, and the next tick opens a new one.
+		        isCurrentTimeWithinSession = !(IsFirstTickOfBar && CurrentBar > 0 && ReachesSessionBoundary(1));
+		    }
 		    else // Normal session
 		    {
 		        isCurrentTimeWithinSession = (Time[0].TimeOfDay >= sessionStartTime && Time[0].TimeOfDay < sessionEndTime);
@@ -497,8 +506,9 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        }
 		    }
 		
-		    // Reset tick volume at the start of a new bar
-		    if (IsFirstTickOfBar)
+		    // Reset tick volume at the start of a new bar, unless the first-tick block above has
+		    // just counted this bar's volume
+		    else if (IsFirstTickOfBar)
 		    {
 		        processedBarVolume = 0;
 		    }
@@ -506,9 +516,9 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		    // Subtract previously processed volume
 		    currentVolume -= processedBarVolume;
 		
-		    // The lock object is the outer list, while distributeVolume and OnRender lock each
-		    // profile dictionary. They do not exclude one another.
-		    lock (sessionVolumeProfiles)
+		    // Locks the current profile dictionary, as distributeVolume and OnRender do, so they
+		    // exclude one another.
+		    lock (sessionVolumeProfiles.Count > 0 ? (object)sessionVolumeProfiles[sessionVolumeProfiles.Count - 1] : sessionVolumeProfiles)
 		    {
 		        // Update the volume distribution while within a session
 		        if (sessionHasStarted && sessionVolumeProfiles.Count > 0)
@@ -560,19 +570,31 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 
 		/// <summary>
 		/// Splits an HHMM integer into hour and minute. Example: 1615 gives 16:15. The date part is
-		/// a placeholder.
+		/// the current bar's date.
 		/// </summary>
 		private DateTime ConvertToDateTime(int hhmm)
 		{
 		    int hour = hhmm / 100;
 		    int minute = hhmm % 100;
-		    return new DateTime(1, 1, 1, hour, minute, 0, DateTimeKind.Unspecified);
+		    return new DateTime(Time[0].Year, Time[0].Month, Time[0].Day, hour, minute, 0, DateTimeKind.Unspecified);
 		}
 
 		private bool IsSessionStart(DateTime barTime)
 	    {
 	        return !sessionHasStarted && barTime.TimeOfDay >= sessionStartTime;
 	    }
+		
+		/// <summary>
+		/// For a 24-hour session: true when the bar barsAgo is the first to reach the boundary,
+		/// stamped exactly at it or past it, as tick or range bars and gaps leave it.
+		/// </summary>
+		private bool ReachesSessionBoundary(int barsAgo)
+		{
+		    DateTime boundary = Time[barsAgo].Date + sessionEndTime;
+		    if (boundary > Time[barsAgo])
+		        boundary = boundary.AddDays(-1);
+		    return CurrentBar > barsAgo ? Time[barsAgo + 1] < boundary : Time[barsAgo] == boundary;
+		}
 		
 		private void distributeVolume(double volume, double low, double high, int sessionIndex)
 		{
@@ -581,7 +603,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 			double barHigh = high;
 		
 			// Calculate the number of price ticks within the range
-			int priceRange = (int)((barHigh - barLow) / priceTickSize) + 1;
+			int priceRange = (int)Math.Round((barHigh - barLow) / priceTickSize) + 1;
 			// Spreads the bar's volume evenly over its rows. Example: 1000 contracts over 4 rows
 			// puts 250 on each.
 			double volumePerTick = totalVolume / priceRange;
@@ -592,10 +614,9 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 			// Lock the session's specific profile while modifying
 			lock (sessionVolumeProfiles[sessionIndex])
 			{
-			    // The price level is advanced by repeated floating-point addition, so keys can
-			    // drift from exact tick multiples. A drifted key becomes its own dictionary entry,
-			    // and the last step can be skipped when the sum passes barHigh by rounding.
-			    while (currentPriceLevel <= barHigh)
+			    // Each step is rounded to the tick size, so keys stay exact tick prices, and half a
+			    // tick of slack keeps the last row when rounding leaves barHigh just below it.
+			    while (currentPriceLevel <= barHigh + priceTickSize / 2)
 			    {
 			        if (!sessionVolumeProfiles[sessionIndex].ContainsKey(currentPriceLevel))
 			        {
@@ -612,7 +633,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 				    {
 				        vpocLevels[sessionIndex] = currentPriceLevel;
 				    }
-			        currentPriceLevel += priceTickSize;
+			        currentPriceLevel = Instrument.MasterInstrument.RoundToTickSize(currentPriceLevel + priceTickSize);
 			    }
 			}
 		}
@@ -729,13 +750,13 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        float xStart = chartControl.GetXByBarIndex(ChartBars, startBarIndex);
 		        float xEnd = chartControl.GetXByBarIndex(ChartBars, endBarIndex);
 		
-		        // Pixels per contract: the largest row fills 1/ScaleFactor of the session's width.
-		        // Example: a 400 px session, ScaleFactor 2 and a 2,000-contract maximum give 0.1
-		        // px per contract.
-		        double scale = Math.Abs(xEnd - xStart) / ScaleFactor / sessionVolumeProfiles[i].Values.Max();
-		
 		        lock (sessionVolumeProfiles[i])
 		        {
+		            // Pixels per contract: the largest row fills 1/ScaleFactor of the session's width.
+		            // Example: a 400 px session, ScaleFactor 2 and a 2,000-contract maximum give 0.1
+		            // px per contract.
+		            double scale = Math.Abs(xEnd - xStart) / ScaleFactor / sessionVolumeProfiles[i].Values.Max();
+		
 		            // Initialize min/max Value Area prices
 		            double minValueAreaPrice = double.NegativeInfinity;
 		            double maxValueAreaPrice = double.NegativeInfinity;
@@ -1020,7 +1041,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		    // Draw naked VPOC lines with their respective colors/opacities
 		    if (DisplayNakedVPOC && nakedVPOCs.Count > 0)
 		    {
-		        foreach (NakedLevel level in nakedVPOCs)
+		        lock (nakedVPOCs) foreach (NakedLevel level in nakedVPOCs)
 		        {
 		            int startBarIndex = level.StartBarIndex;
 		            // An open level, EndBarIndex -1, extends to the last bar in view. A level
@@ -1067,7 +1088,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        SharpDX.Direct2D1.Brush levelBrush = NakedVAHLineColor.ToDxBrush2(RenderTarget);
 		        levelBrush.Opacity = (float)NakedVAHLineOpacity;
 		        
-		        foreach (NakedLevel level in nakedVAHLevels)
+		        lock (nakedVAHLevels) foreach (NakedLevel level in nakedVAHLevels)
 		        {
 		            int startBarIndex = level.StartBarIndex;
 		            int endBarIndex = (level.EndBarIndex > 0) ? level.EndBarIndex : ChartBars.ToIndex;
@@ -1107,7 +1128,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        SharpDX.Direct2D1.Brush levelBrush = NakedVALLineColor.ToDxBrush2(RenderTarget);
 		        levelBrush.Opacity = (float)NakedVALLineOpacity;
 		        
-		        foreach (NakedLevel level in nakedVALLevels)
+		        lock (nakedVALLevels) foreach (NakedLevel level in nakedVALLevels)
 		        {
 		            int startBarIndex = level.StartBarIndex;
 		            int endBarIndex = (level.EndBarIndex > 0) ? level.EndBarIndex : ChartBars.ToIndex;
@@ -1427,11 +1448,11 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		[TypeConverter(typeof(TradingHoursDataConverter))]
 		public string TradingHoursString
 		{
-			get { return tradingHours.ToString(); }
+			get { return tradingHours != null ? tradingHours.ToString() : TradingHours.UseInstrumentSettings; }
 			set
 			{
-				// UseInstrumentSettings is mapped to the instrument's own hours only when Bars
-				// already exists. Otherwise the result of TradingHours.Get is kept as is.
+				// UseInstrumentSettings is mapped to the instrument's own hours when Bars already
+				// exists. Otherwise the template stays unresolved, and DataLoaded maps it.
 				tradingHours = TradingHours.Get(value);
 				if (Bars != null)
 				{
