@@ -97,14 +97,14 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 				ScaleFactor = 2;
 				ValueAreaPercentage = 68; // 68%
 				
-				// New default settings for naked levels
+				// Default settings for naked levels
 				DisplayNakedVPOC = true;
 				NakedVPOCLineColor = Brushes.Red;
 				NakedVPOCLineOpacity = 0.5; // 50%
 				NakedVPOCLineWidth = 2;
 				NakedVPOCLineStyle = SimpleLineStyle.Dash;
 				
-				// New default settings for Value Area High/Low lines
+				// Default settings for Value Area High/Low lines
 				DisplayVAHLines = true;
 				
 				// Default Value Area High settings
@@ -119,7 +119,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
     			VALLineWidth = 2;
     			VALLineStyle = SimpleLineStyle.Solid;
 				
-				// New option to display naked Value Area levels
+				// Naked Value Area levels are hidden by default
 				DisplayNakedValueArea = false;
 				
 				// Default Naked Value Area High settings
@@ -134,7 +134,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
     			NakedVALLineWidth = 2;
     			NakedVALLineStyle = SimpleLineStyle.Dash;
     			
-    			// New default options for displaying naked level labels
+    			// Naked level labels are hidden by default
 				DisplayNakedVPOCLabel = false;
 				DisplayNakedVALabels = false;
 				
@@ -144,7 +144,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
     			// Set default font for current session labels
 				CurrentSessionLabelFont = new NinjaTrader.Gui.Tools.SimpleFont("Arial", 12) { Bold = true };
 
-				// Add a parameter to enable/disable current session labels
+				// Current session labels are shown by default
 				DisplayCurrentSessionLabels = true;
 				
 				// Default trading hours
@@ -165,10 +165,10 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 			    tradingHoursTimeZone = tradingHours.TimeZoneInfo;
 				chartTimeZone = Globals.GeneralOptions.TimeZoneInfo;
 				
-						// Initialize the new list for naked VPOC levels
+				// Initialize the list for naked VPOC levels
 				nakedVPOCs = new List<NakedLevel>();
 				
-				// Set the current session index to the last index
+				// No session has started yet
 				currentSessionIndex = -1;
 				
 				previousSessionHasStarted = false;
