@@ -409,8 +409,6 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		    // Distribute volume only for bars within the active session
 		    if (sessionHasStarted && sessionVolumeProfiles.Count > 0)
 		    {
-		        double currentVpocLevel = vpocLevels[currentSessionIndex]; // Store the current VPOC level
-		
 		        // Distribute the volume of the current bar within the range of its low and high
 		        distributeVolume(Volume[0], Low[0], High[0], sessionVolumeProfiles.Count - 1);
 		
@@ -441,9 +439,6 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		{
 		    double currentVolume = Volume[0];
 		    double currentPrice = Close[0];
-		    int currentProfileIndex = sessionVolumeProfiles.Count - 1;
-		    // Stays 0 when no session has been opened yet, so an empty list is never indexed.
-		    double currentVpocLevel = currentProfileIndex >= 0 ? vpocLevels[currentProfileIndex] : 0; // Store the current VPOC level
 		    
 		    // Check if current time is within session bounds
 		    bool isCurrentTimeWithinSession = false;
@@ -596,12 +591,8 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		    return CurrentBar > barsAgo ? Time[barsAgo + 1] < boundary : Time[barsAgo] == boundary;
 		}
 		
-		private void distributeVolume(double volume, double low, double high, int sessionIndex)
+		private void distributeVolume(double totalVolume, double barLow, double barHigh, int sessionIndex)
 		{
-			double totalVolume = volume;
-			double barLow = low;
-			double barHigh = high;
-		
 			// Calculate the number of price ticks within the range
 			int priceRange = (int)Math.Round((barHigh - barLow) / priceTickSize) + 1;
 			// Spreads the bar's volume evenly over its rows. Example: 1000 contracts over 4 rows
@@ -788,10 +779,6 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		                yLow = Math.Max(yLow, profileMinPrice);
 		                yHigh = Math.Min(yHigh, profileMaxPrice);
 		
-		                float yCoordinateHigh = (float)chartScale.GetYByValue(yHigh);
-		                float yCoordinateLow = (float)chartScale.GetYByValue(yLow);
-		                float yHeightFull = (float)Math.Abs(yCoordinateHigh - yCoordinateLow);
-		
 		                double lineWidth = volume * scale;
 		
 		                // Determine the boundaries of the current profile row
@@ -952,12 +939,11 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		                        float nextYPrice = chartScale.GetYByValue(nextPrice);
 		                        
 		                        // Draw a vertical line at the change point to connect with the next horizontal segment
-		                        float verticalX = segmentXEnd;
 		                        using (var strokeStyle = new SharpDX.Direct2D1.StrokeStyle(RenderTarget.Factory, new SharpDX.Direct2D1.StrokeStyleProperties() { DashStyle = ConvertDashStyle(VPOCLineStyle) }))
 		                        {
 		                            RenderTarget.DrawLine(
-		                                new SharpDX.Vector2(verticalX, (float)yPrice),
-		                                new SharpDX.Vector2(verticalX, (float)nextYPrice),
+		                                new SharpDX.Vector2(segmentXEnd, (float)yPrice),
+		                                new SharpDX.Vector2(segmentXEnd, nextYPrice),
 		                                vpocBrush,
 		                                VPOCLineWidth,
 		                                strokeStyle
@@ -1009,7 +995,6 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		        // Draw current session price labels if enabled and this is the most recent session
                 if (DisplayCurrentSessionLabels && i == sessionVolumeProfiles.Count - 1)
                 {
-                    float xEnd_Label = chartControl.GetXByBarIndex(ChartBars, sessionLastBarIndices[i]);
                     double yPrice;
                     
                     // Display VPOC price
@@ -1017,7 +1002,7 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
                     {
                         yPrice = chartScale.GetYByValue(vpocLevels[i]);
                         string vpocLabel = $"VPOC: {vpocLevels[i]:F2}";
-                        DrawText(vpocLabel, xEnd_Label, (float)yPrice, CurrentSessionLabelFont, VPOCLineColor);
+                        DrawText(vpocLabel, xEnd, (float)yPrice, CurrentSessionLabelFont, VPOCLineColor);
                     }
                     
                     // Display VAH/VAL prices when enabled
@@ -1026,12 +1011,12 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
                         // Display VAH price
                         yPrice = chartScale.GetYByValue(vahLevels[i]);
                         string vahLabel = $"VAH: {vahLevels[i]:F2}";
-                        DrawText(vahLabel, xEnd_Label, (float)yPrice, CurrentSessionLabelFont, VAHLineColor);
+                        DrawText(vahLabel, xEnd, (float)yPrice, CurrentSessionLabelFont, VAHLineColor);
                         
                         // Display VAL price
                         yPrice = chartScale.GetYByValue(valLevels[i]);
                         string valLabel = $"VAL: {valLevels[i]:F2}";
-                        DrawText(valLabel, xEnd_Label, (float)yPrice, CurrentSessionLabelFont, VALLineColor);
+                        DrawText(valLabel, xEnd, (float)yPrice, CurrentSessionLabelFont, VALLineColor);
                     }
                 }
 	        
