@@ -594,10 +594,10 @@ namespace NinjaTrader.NinjaScript.Indicators.GalveVan
 		private void distributeVolume(double totalVolume, double barLow, double barHigh, int sessionIndex)
 		{
 			// Calculate the number of price ticks within the range
-			int priceRange = (int)Math.Round((barHigh - barLow) / priceTickSize) + 1;
+			int priceLevelCount = (int)Math.Round((barHigh - barLow) / priceTickSize) + 1;
 			// Spreads the bar's volume evenly over its rows. Example: 1000 contracts over 4 rows
 			// puts 250 on each.
-			double volumePerTick = totalVolume / priceRange;
+			double volumePerTick = totalVolume / priceLevelCount;
 		
 			// Start with the lower price and distribute volume to each tick
 			double currentPriceLevel = barLow;
